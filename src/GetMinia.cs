@@ -11,7 +11,7 @@ public class GetMinia : MonoBehaviour
     void Start()
     {
         Debug.Log("sprite");
-        MapURL = "./Maps/" + transform.parent.GetComponent<MapFunctions>().FileName + ".png";
+        MapURL = "./Maps/Miniatures/" + transform.parent.GetComponent<MapFunctions>().FileName + ".png";
 
         MapSprite = Resources.Load<Sprite>(MapURL);
 

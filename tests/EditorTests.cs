@@ -212,4 +212,14 @@ public class EditorTests
         Screen("enter MenuCanvas");
         Assert.False(GameObject.Find("Cursor(Clone)"));
     }
+
+    [Fact]
+    public void APreviewDrawsASavedMapWithItsMiniatureAndOpensIt()
+    {
+        Screen("over 15 15", "click 0", "send Settings UpdateName Arena", "send Map SaveMap", "send Map NewMap");
+        Assert.Contains("preview Arena1 tiles 361 walls 1 sprite yes", Screen("preview Arena1"));
+        string[] screen = Screen("send Preview LoadMap");
+        Assert.StartsWith("map \"Arena\"", screen[0]);
+        Assert.Equal('#', Cell(screen, 15, 15));
+    }
 }

@@ -26,12 +26,13 @@ public class buildMiniMap : MonoBehaviour
 
     public void LoadMap() //Load depuis le fichier au lieu de actMap
     {
-        Map = new float[42, 42];
+        Map = new float[50, 50];
         int lineNumber = 0;
         int x = 0, z = 0;
         string line = "";
         using (StreamReader map = new StreamReader("./Maps/" + MapURL + ".txt"))
         {
+            map.ReadLine(); map.ReadLine(); map.ReadLine(); // id, name, size
             while ((line = map.ReadLine()) != null)
             {
                 if (lineNumber % 2 == 0)
@@ -70,7 +71,7 @@ public class buildMiniMap : MonoBehaviour
                 {
                     copyObstacle.GetComponent<MeshRenderer>().enabled = false;
                 }
-                else if (Map[x, z] == 3) //mur
+                else if (Map[x, z] == 4) //mur
                 {
                     copyObstacle.layer = 8;
                     copyObstacle = Instantiate(WallTile, new Vector3(x - 0.01f, 0.14f, z - 0.01f), Quaternion.identity, transform);
