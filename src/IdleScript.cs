@@ -89,6 +89,7 @@ public class IdleScript : MonoBehaviour
         MapSize = Mathf.Max(sizeX, sizeY);
         SettingsRef.SetMapSize(MapSize);
 
+        EraseMap();
         DrawMap();
     }
 

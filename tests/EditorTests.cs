@@ -222,4 +222,16 @@ public class EditorTests
         Assert.StartsWith("map \"Arena\"", screen[0]);
         Assert.Equal('#', Cell(screen, 15, 15));
     }
+
+    [Fact]
+    public void AnEmptyMapReplacesTheTilesWithItsCentredRectangle()
+    {
+        string[] screen = Screen("send Map CreateEmptyMap 20 30 0 0");
+        Assert.Equal(600, Count(screen, '.'));
+        Assert.Equal('.', Cell(screen, 15, 10));
+        Assert.Equal('.', Cell(screen, 34, 39));
+        Assert.Equal(' ', Cell(screen, 35, 39));
+        Assert.Equal(2500, GameObject.Find("Map").transform.childCount);
+        Assert.Contains(" size 30 ", screen[0]);
+    }
 }
