@@ -7,19 +7,17 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts the editor as the example does, in a fresh folder holding a copy of the repo's Maps/.
+// Each test starts the editor as the example does, in a fresh folder holding a copy of the Maps/ that git ships
+// (maps saved by runs from the repo root left out).
 public class EditorTests
 {
     public EditorTests()
     {
         string maps = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../Maps"));
         string folder = Directory.CreateTempSubdirectory("mapeditor").FullName;
-        foreach (string file in Directory.GetFiles(maps, "*", SearchOption.AllDirectories))
-        {
-            string copy = Path.Combine(folder, "Maps", Path.GetRelativePath(maps, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(copy));
-            File.Copy(file, copy);
-        }
+        Directory.CreateDirectory(Path.Combine(folder, "Maps/Miniatures"));
+        Directory.CreateDirectory(Path.Combine(folder, "Maps/Default"));
+        File.Copy(Path.Combine(maps, "Default/Default0.txt"), Path.Combine(folder, "Maps/Default/Default0.txt"));
         Directory.SetCurrentDirectory(folder);
         Commands.Start();
     }

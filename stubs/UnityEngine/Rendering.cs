@@ -172,7 +172,9 @@ namespace UnityEngine
     {
         Dictionary<string, AnimationState> states;
 
-        public void Play(string animation) => _ = this[animation];
+        public void Play(string animation)
+        {
+        }
 
         public AnimationState this[string name]
         {
