@@ -13,7 +13,12 @@ public class GetMinia : MonoBehaviour
         Debug.Log("sprite");
         MapURL = "./Maps/Miniatures/" + transform.parent.GetComponent<MapFunctions>().FileName + ".png";
 
-        MapSprite = Resources.Load<Sprite>(MapURL);
+        if (System.IO.File.Exists(MapURL))
+        {
+            Texture2D texture = new Texture2D(2, 2);
+            texture.LoadImage(System.IO.File.ReadAllBytes(MapURL));
+            MapSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
+        }
 
         GetComponent<Image>().sprite = MapSprite;
     }

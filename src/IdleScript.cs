@@ -313,7 +313,10 @@ public class IdleScript : MonoBehaviour
 
     public void DeleteThisMap()
     {
-        DeleteMap(ButtonRef);
+        if (ButtonRef != null)
+        {
+            DeleteMap(ButtonRef);
+        }
 
         GameObject.Find("Menu").GetComponent<Animator>().SetTrigger("ShowMenu");
     }

@@ -164,6 +164,7 @@ public class EditorTests
     [Fact]
     public void DeleteRemovesTheFilesAndTheButton()
     {
+        Assert.Contains(" menu ShowMenu", Screen("send Map DeleteThisMap")[0]);
         string[] screen = Screen("send Map SaveMap", "press New Map1.txt", "send Map DeleteThisMap");
         Assert.False(File.Exists("Maps/New Map1.txt"));
         Assert.False(File.Exists("Maps/Miniatures/New Map1.png"));

@@ -120,32 +120,36 @@ namespace UnityEngine
             }
         }
 
-        // The PNG file at that path; null where it can't be read.
-        internal static Texture2D Read(string path)
+        // Decodes PNG data into this texture; false where it can't be read.
+        public bool LoadImage(byte[] data)
         {
             try
             {
-                ImageResult image = ImageResult.FromMemory(File.ReadAllBytes(path), StbImageSharp.ColorComponents.RedGreenBlueAlpha);
-                return new Texture2D(image.Width, image.Height) { pixels = image.Data, name = Path.GetFileNameWithoutExtension(path) };
+                ImageResult image = ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
+                (width, height, pixels) = (image.Width, image.Height, image.Data);
+                return true;
             }
             catch (Exception)
             {
-                return null;
+                return false;
             }
+        }
+
+        // The PNG file at that path; null where it can't be read.
+        internal static Texture2D Read(string path)
+        {
+            Texture2D texture = new Texture2D(2, 2) { name = Path.GetFileNameWithoutExtension(path) };
+            return File.Exists(path) && texture.LoadImage(File.ReadAllBytes(path)) ? texture : null;
         }
     }
 
     public class Sprite : Object
     {
         public Texture2D texture;
-    }
 
-    public static class Resources
-    {
-        public static T Load<T>(string path) where T : Object
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            Texture2D texture = Texture2D.Read(path);
-            return texture == null ? null : new Sprite { texture = texture } as T;
+            return new Sprite { texture = texture };
         }
     }
 
