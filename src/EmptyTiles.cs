@@ -13,7 +13,7 @@ public class EmptyTiles : MonoBehaviour
         {
             while (j < 85)
             {
-                Instantiate(EmptyTile, new Vector3(i + 0f, -0.4f, j + 0f), Quaternion.identity, gameObject.transform);
+                Instantiate(EmptyTile, new Vector3(i, -0.4f, j), Quaternion.identity, gameObject.transform);
                 j++;
             }
             j = -40;
