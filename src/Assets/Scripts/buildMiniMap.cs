@@ -53,31 +53,31 @@ public class buildMiniMap : MonoBehaviour
 
     public void DrawMap()
     {
-        GameObject copyObstacle;
+        GameObject newTile;
         for (int x = 11; x < 30; x++)
         {
             for (int z = 11; z < 30; z++)
             {
                 if (((x + z) % 2) == 0)
                 {
-                    copyObstacle = Instantiate(GroundTile1, new Vector3(x, 0, z), Quaternion.identity, transform);
+                    newTile = Instantiate(GroundTile1, new Vector3(x, 0, z), Quaternion.identity, transform);
                 }
                 else
                 {
-                    copyObstacle = Instantiate(GroundTile2, new Vector3(x, 0, z), Quaternion.identity, transform);
+                    newTile = Instantiate(GroundTile2, new Vector3(x, 0, z), Quaternion.identity, transform);
                 }
-                copyObstacle.transform.localPosition = new Vector3(x, 0.14f, z);
+                newTile.transform.localPosition = new Vector3(x, 0.14f, z);
                 if (Map[x, z] == 0)
                 {
-                    copyObstacle.GetComponent<MeshRenderer>().enabled = false;
+                    newTile.GetComponent<MeshRenderer>().enabled = false;
                 }
                 else if (Map[x, z] == 4) //mur
                 {
-                    copyObstacle.layer = 8;
-                    copyObstacle = Instantiate(WallTile, new Vector3(x - 0.01f, 0.14f, z - 0.01f), Quaternion.identity, transform);
+                    newTile.layer = 8;
+                    newTile = Instantiate(WallTile, new Vector3(x - 0.01f, 0.14f, z - 0.01f), Quaternion.identity, transform);
                 }
-                copyObstacle.transform.localPosition = new Vector3(x, 0.14f, z);
-                copyObstacle.layer = 8;
+                newTile.transform.localPosition = new Vector3(x, 0.14f, z);
+                newTile.layer = 8;
             }
         }
     }
